@@ -1,0 +1,42 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZXing;
+using ZXing.Net.Mobile.Forms;
+
+namespace FashionApp.Transaction
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class QR_Code : ContentPage
+    {
+        public QR_Code()
+        {
+            InitializeComponent();
+        }
+
+        void GoBack(object sender, EventArgs e)
+        {
+            try
+            {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Navigation.PopAsync();
+                });
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        private void ZXingScannerView_OnScanResult(Result result)
+        {            
+            // Scan results may arrive off the UI thread, so this runs on the main thread. The code
+            // is stored before popping so the previous page can read it on return.
+            Device.BeginInvokeOnMainThread(() => {
+                Global_Variable.QR_Code_AccCode = result.Text;
+                Navigation.PopAsync();
+            });
+        }
+    }
+}
