@@ -11,6 +11,8 @@ namespace FashionApp
     {
         SQLiteConnection GetConnectionWithCreateDatabase();
 
+        string GetLocalFileName();
+
         bool SaveEmployee(Employee employee);
 
         List<Employee> GetEmployees();

@@ -6,8 +6,6 @@ using Xamarin.Forms.Xaml;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
-using FashionApp.Produts;
-using FashionApp.Sales;
 
 namespace FashionApp.About
 {

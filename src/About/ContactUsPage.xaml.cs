@@ -1,6 +1,5 @@
 using System;
 using FashionApp.About;
-using FashionApp.LoginRegister;
 using Xamarin.Forms;
 using Xamarin.Forms.OpenWhatsApp;
 using Dialer = Xamarin.Essentials;

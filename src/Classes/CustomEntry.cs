@@ -1,4 +1,4 @@
-namespace FashionApp.Classes
+namespace FashionApp
 {
     using Xamarin.Forms;
     /// <summary>

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace FashionApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CartPage : ContentPage
     {
         private Grid GridControl;
@@ -19,22 +18,6 @@ namespace FashionApp.Views
         private Label lbBalance;
         private Button btCheckOut;
         private CollectionView ColView1;
-
-        public CartPage()
-        {
-            // Must run first, because it creates the controls the next lines use, which are null
-            // until then.
-            InitializeComponent();
-            GridControl.IsVisible = true;
-
-            this.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
-
-            Search1.IsVisible = false;
-            // Assigning ItemsSource directly replaces the "CartList_List" binding set while
-            // building the page.
-            CartView.ItemsSource = App.cartlist;
-
-        }
 
         private void InitializeComponent()
         {
@@ -48,7 +31,7 @@ namespace FashionApp.Views
 
             var frameStyle = new Style(typeof(Frame));
             frameStyle.Setters.Add(new Setter { Property = Frame.HasShadowProperty, Value = false });
-            frameStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+            frameStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) });
             frameStyle.Setters.Add(new Setter { Property = Frame.CornerRadiusProperty, Value = 25f });
             frameStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(10, 0, 10, 2) });
             frameStyle.Setters.Add(new Setter { Property = Frame.BorderColorProperty, Value = Color.LightGray });
@@ -277,19 +260,66 @@ namespace FashionApp.Views
             Content = templatedContent;
         }
 
-        private void Search1_TextChanged(object sender, TextChangedEventArgs e)
-        {
-            // Runs on every keystroke, replacing the shared search list and the binding on the
-            // results view each time.
-            App.searchlist = SearchService.search(Search1.Text);
-            ColView1.ItemsSource = App.searchlist;
+        private object LoadCartItemTemplate() => new v { root = this }.LoadDataTemplate();
 
+        /// <summary>A search result card: picture, code, name, price, type lines and "Add to Cart".</summary>
+        private object LoadSearchItemTemplate()
+        {
+            var boldFont = (OnPlatform<string>)Application.Current.Resources["BoldFont"];
+            Label BoundLabel(string path, double fontSize, Color textColor, string fontFamily = null)
+            {
+                var label = new Label { FontSize = fontSize, TextColor = textColor, FontFamily = fontFamily };
+                label.SetBinding(Label.TextProperty, path);
+                return label;
+            }
+
+            var image = new Image { Aspect = Aspect.Fill, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand };
+            image.SetBinding(Image.SourceProperty, "Src_Image");
+            var imageFrame = new Frame
+            {
+                Padding = 0, HasShadow = false, HorizontalOptions = LayoutOptions.Start, VerticalOptions = LayoutOptions.Start,
+                CornerRadius = 10, HeightRequest = 110, WidthRequest = 160, Content = image
+            };
+
+            var txtMSID = new Label { IsVisible = false };
+            txtMSID.SetBinding(Label.TextProperty, "MSID");
+            var priceValue = new Span();
+            priceValue.SetBinding(Span.TextProperty, "Price");
+            var price = new FormattedString();
+            price.Spans.Add(new Span { Text = "Price" });
+            price.Spans.Add(new Span { Text = " : " });
+            price.Spans.Add(priceValue);
+
+            var addToCart = new Button
+            {
+                Margin = new Thickness(0, 0), CornerRadius = 6, HeightRequest = 25, WidthRequest = 100, TextColor = Color.White,
+                BackgroundColor = Color.Gold, FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Button)), Text = "Add to Cart",
+                FontAttributes = FontAttributes.Bold, Padding = new Thickness(0, 0, 0, 0)
+            };
+            addToCart.SetBinding(VisualElement.IsVisibleProperty, new Binding("AddToCart", converter: (IValueConverter)Resources["Visibleconverter"]));
+            addToCart.Clicked += btSearchList_Clicked;
+
+            var details = new StackLayout { Margin = new Thickness(10, 0, 0, 0), WidthRequest = 120 };
+            details.Children.Add(txtMSID);
+            details.Children.Add(BoundLabel("StockCode", 10, Color.Navy, boldFont));
+            details.Children.Add(BoundLabel("Name", 15, Color.Black));
+            details.Children.Add(new Label { FontSize = 12, Margin = new Thickness(0, -7, 0, 0), FontFamily = boldFont, TextColor = Color.FromHex("#62153B"), FormattedText = price });
+            details.Children.Add(BoundLabel("TypeNameTitle", 10, Color.Black, boldFont));
+            details.Children.Add(BoundLabel("SubTypeNameTitle", 10, Color.Black, boldFont));
+            details.Children.Add(new StackLayout { Orientation = StackOrientation.Vertical, Margin = new Thickness(0, 15, 0, 0), Children = { addToCart } });
+
+            var card = new StackLayout { Orientation = StackOrientation.Vertical, Spacing = 0, VerticalOptions = LayoutOptions.Start, WidthRequest = 280 };
+            var tap = new TapGestureRecognizer();
+            tap.Tapped += Goto_ItemDescription;
+            card.GestureRecognizers.Add(tap);
+            card.Children.Add(imageFrame);
+            card.Children.Add(details);
+            return new Frame { BorderColor = Color.LightGray, HasShadow = true, Content = card };
         }
 
-
-        private void btCheckOut_ClickEvent(object sender, EventArgs e)
+        private sealed partial class v
         {
-
+            internal CartPage root;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace FashionApp.Views
 
             var frameStyle = new Style(typeof(Frame));
             frameStyle.Setters.Add(new Setter { Property = Frame.HasShadowProperty, Value = false });
-            frameStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) });
+            frameStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) });
             frameStyle.Setters.Add(new Setter { Property = Frame.CornerRadiusProperty, Value = 25f });
             frameStyle.Setters.Add(new Setter { Property = View.MarginProperty, Value = new Thickness(10, 0, 10, 2) });
             frameStyle.Setters.Add(new Setter { Property = Frame.BorderColorProperty, Value = Color.LightGray });

@@ -1,6 +1,4 @@
-using FashionApp.Model;
 using FashionApp.Services;
-using FashionApp.Views.Admin;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -10,14 +8,11 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using ZXing.Net.Mobile.Forms;
 using ZXing;
-using ZXing.Mobile;
 using ZXing.QrCode;
 using Xamarin.Forms.Xaml;
-using FashionApp.Locale;
 
 namespace FashionApp.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItemDescription : ContentPage
     {
         /// <summary>

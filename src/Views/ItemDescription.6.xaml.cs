@@ -11,85 +11,8 @@ using Rg.Plugins.Popup.Extensions;
 
 namespace FashionApp.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ItemDescription : ContentPage
 	{
-        SqliteDataAccess sqlitecon = null;
-        OngoingItemInfo UserInfo;
-        IEnumerable EnumData { get; set; }
-        public String GetTotal { get; set; }
-
-        public ItemDescription ()
-		{
-			InitializeComponent ();
-            sqlitecon = new SqliteDataAccess();
-        }
-
-        //Navigate from previous Screen.
-        void Goto_ItemDescription(object sender, EventArgs e)
-        {
-            System.Diagnostics.Debug.Print("values from search page go to item description Readonly");
-        }
-        
-        protected override void OnAppearing()
-        {
-            //Get current Ongoing order number.
-            UserInfo = sqlitecon.GetOngoingOrderNum();
-            // need to distinct the source from search page and cart page
-            if (this.BindingContext != null)
-            {
-                System.Diagnostics.Debug.Print("Navigate from item search or from Cart page");
-                // Assumes a non-null BindingContext is an Items; any other type makes the cast
-                // null and this line throws.
-                System.Diagnostics.Debug.WriteLine("searchItemCode before comparing is " + (this.BindingContext as Items).ItemCode);
-
-            }
-            else
-            {
-                System.Diagnostics.Debug.Print("Stop OnAppearing. value is null");
-            }
-		}
-
-        async void btSearchList_Clicked(object sender, EventArgs e)
-        {
-            (App.Current as App).carturlattrib = null;
-
-            // The page must have an Items object as BindingContext and OnAppearing must already
-            // have set UserInfo, or these lines throw a null reference.
-            String itmCode = (this.BindingContext as Items).ItemCode;
-            String clrCode = (this.BindingContext as Items).ColorCode;
-            String socode = UserInfo.OngoingOrderNum;
-
-            Dictionary<string, string> jsonValues = new Dictionary<string, string>();
-            jsonValues.Add("socode", socode);
-            jsonValues.Add("itmcode", itmCode);
-            jsonValues.Add("clrcode", clrCode);
-
-            this.IsBusy = true;
-
-            ItemCartManager.UpdateCartItems(jsonValues);
-
-            // Brief pause after starting the cart update before the loading popup is pushed.
-            await Task.Delay(200);
-            string Currentpath = "OngoingOrder";
-            await Navigation.PushPopupAsync(new LoadingScreen(Currentpath));
-            // Clearing the context before replacing MainPage means OnAppearing takes its null
-            // branch if this page shows again.
-            this.BindingContext = null;
-            this.IsBusy = false;
-            // Replaces the whole navigation stack with a fresh ServiceType page, so back
-            // navigation cannot return here.
-            Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new ServiceType());
-            String en_OrderType = (App.Current as App).OrderType;
-            // Only pickup orders send the message; any other order type, including null, goes to
-            // ServiceType silently.
-            if (en_OrderType == "Pickup")
-            {
-                MessagingCenter.Send(this, "ShowSearchBarPickup", "Show Search Bar on Pickup");
-            }
-  
-        }
-
         //Item card shown for each listed item.
         View LoadItemTemplate()
         {
@@ -251,7 +174,7 @@ namespace FashionApp.Views
                 return value;
             }
             Application.Current.Resources.TryGetValue(key, out value);
-            return value;
+            return value is OnPlatform<string> font ? (string)font : value;
         }
     }
 }

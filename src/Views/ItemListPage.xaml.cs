@@ -56,7 +56,7 @@ namespace FashionApp.Views
             {
                 // An item that already has a row in the local cart starts with its add button
                 // hidden.
-                CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.SID);
+                CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
                 bool AddToCart;
                 if (_Cart_Info_By_SID == null)
                 { AddToCart = true; }
@@ -106,7 +106,7 @@ namespace FashionApp.Views
             ImageSource _ImageSource = null;
             foreach (var cat in Cate_Aitem)
             {
-                CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.SID);
+                CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
                 bool AddToCart;
                 if (_Cart_Info_By_SID == null)
                 { AddToCart = true; }

@@ -77,7 +77,7 @@ namespace FashionApp.Views
                         return value;
                 }
                 if (Application.Current != null && Application.Current.Resources != null && Application.Current.Resources.TryGetValue(key, out object appValue))
-                    return appValue;
+                    return appValue is OnPlatform<string> font ? (string)font : appValue;
                 throw new KeyNotFoundException($"StaticResource not found for key {key}");
             }
         }
