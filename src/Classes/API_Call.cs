@@ -7,7 +7,7 @@ namespace FashionApp.Classes
 {
     public class API_Call
     {
-        public string IP = "https://app.shop.example/api/";
+        public string IP = Environment.GetEnvironmentVariable("FASHIONAPP_API_BASE") ?? "https://app.shop.example/api/";
         public async Task<string> GetSingleRecord(string Controller = "", string Method = "", string  PararmeterString = "")
         {
             string content = "";

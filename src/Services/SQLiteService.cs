@@ -16,8 +16,7 @@ namespace FashionApp.Services
 
         public string GetLocalFileName()
         {
-            var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            Directory.CreateDirectory(folder);
+            var folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
             return Path.Combine(folder, "FashionApp.db3");
         }
 
