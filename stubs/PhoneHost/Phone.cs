@@ -202,7 +202,7 @@ namespace PhoneHost
             if (page is not PopupPage && App.MainPage is Shell shell && shell.CurrentItem is TabBar bar)
                 lines.Add("tabs: " + string.Join(" | ", bar.Items.Select(t => t.Title + (t == bar.CurrentItem ? "*" : ""))));
             foreach (var alert in alerts)
-                lines.Add("alert: " + alert.Title + " / " + alert.Message + " [" + alert.Accept + "]" + (alert.Cancel != null ? " [" + alert.Cancel + "]" : ""));
+                lines.Add("alert: " + alert.Title + " / " + alert.Message + string.Concat(new[] { alert.Accept, alert.Cancel }.Where(b => b != null).Select(b => " [" + b + "]")));
             return string.Join(Environment.NewLine, lines);
         }
 

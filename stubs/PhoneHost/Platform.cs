@@ -127,7 +127,7 @@ namespace PhoneHost
 
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
 
-        public void OpenUriAction(Uri uri) => show("open " + uri);
+        public void OpenUriAction(Uri uri) => show("open " + uri.AbsoluteUri);
 
         public void QuitApplication() => show("quit");
 

@@ -9,7 +9,7 @@ namespace Xamarin.Forms.OpenWhatsApp
         public static void Open(string number, string message)
         {
             var digits = (number ?? "").Replace("+", "").Replace(" ", "");
-            Device.OpenUri(new Uri("whatsapp://send?phone=" + digits + "&text=" + Uri.EscapeDataString(message ?? "")));
+            Device.OpenUri(new Uri("https://wa.me/" + digits + "?text=" + Uri.EscapeDataString(message ?? "")));
         }
     }
 }
