@@ -227,7 +227,7 @@ namespace FashionApp.Tests
         }
 
         [Fact]
-        public void About_OpensChat_ShowsAccountWithQRCode_AndSignOutForgetsLogin()
+        public void About_OpensChatAndDialer_ShowsAccountWithQRCode_AndSignOutForgetsLogin()
         {
             var s = Session.Start();
             s.Tap("[Log in]");
@@ -235,6 +235,8 @@ namespace FashionApp.Tests
             s.Do("tab About");
             s.Tap("+10000000002");
             Assert.Contains("* open https://wa.me/10000000002?text=Assalamualakum%20Obredor%21", s.Screen);
+            s.Tap("+10000000001");
+            Assert.Contains("* open tel:+10000000001", s.Screen);
             s.Tap("[About App]");
             Assert.Equal("AboutAppPage", s.Page);
             s.Tap("[Account]");
