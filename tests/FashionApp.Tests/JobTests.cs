@@ -81,12 +81,15 @@ namespace FashionApp.Tests
         public void ItemList_AddsToCart_OpensDetails_AndGoesBack()
         {
             var s = Session.Start(Demo);
+            s.Type("Search Obredor.com", "shirt");
+            s.Tap("[Add to Cart]");
+            s.Type("Search Obredor.com", "");
             s.Tap("Shirts");
             Assert.Equal("ItemListPage", s.Page);
-            Assert.Equal(4, Count(s, "[Add to Cart]"));
-            s.Tap("[Add to Cart]");
             Assert.Equal(3, Count(s, "[Add to Cart]"));
-            Assert.NotNull(Session.Store.GetCartInfo(111));
+            s.Tap("[Add to Cart]");
+            Assert.Equal(2, Count(s, "[Add to Cart]"));
+            Assert.NotNull(Session.Store.GetCartInfo(112));
             s.Tap("Oxford Shirt");
             Assert.Equal("ItemDescription", s.Page);
             s.Tap("[image arrow_left.png]");
