@@ -277,6 +277,7 @@ namespace FashionApp.Tests
         public void Notifications_AreFetched_ShownInAPopup_AndTheBalanceIsFetchedAgain()
         {
             var s = Session.Start("CUSAC-0002");
+            s.KeepNotifications = true;
             RuleTests.TransferOnServer(s, "CUSAC-0001", "CUSAC-0002", DemoPassword, "250");
             s.Do("wait 10.5");
             Assert.Contains("* notification: Amount received: 250.00 received from CUSAC-0001. Balance: 1450.00", s.Screen);

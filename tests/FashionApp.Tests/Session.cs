@@ -56,7 +56,16 @@ namespace FashionApp.Tests
 
         public static ISQLite Store => new SQLiteService();
 
-        public string Do(string command) => Screen = Phone.Do(command);
+        /// <summary>Whether notification popups stay up; otherwise the user closes each as it comes.</summary>
+        public bool KeepNotifications { get; set; }
+
+        public string Do(string command)
+        {
+            Screen = Phone.Do(command);
+            while (!KeepNotifications && Page == "Notification_Popup (popup)")
+                Screen = Phone.Do("tap " + Line("[OK]"));
+            return Screen;
+        }
 
         /// <summary>The number of the first line that reads the text, or else starts with it.</summary>
         public int Line(string text)
