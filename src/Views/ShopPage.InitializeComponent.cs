@@ -45,9 +45,6 @@ namespace FashionApp.Views
 
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             Resources.Add("Visibleconverter", new Visibleconverter());
-            Resources.Add("BorderColor", borderColor);
-            Resources.Add("FrameStyle", frameStyle);
-            Resources.Add("EntryStyle", entryStyle);
 
             var contentView = new ContentView
             {

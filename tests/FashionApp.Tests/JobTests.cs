@@ -7,12 +7,12 @@ namespace FashionApp.Tests
     {
         const string Demo = "CUSAC-0001", DemoPassword = "123@ABC.com";
 
-        static int Count(Session s, string text) => s.Screen.Split(Environment.NewLine).Count(l => l.EndsWith(". " + text));
+        static int Count(Session s, string text) => s.Lines.Count(l => l == text);
 
         static string After(Session s, string label)
         {
-            var lines = s.Screen.Split(Environment.NewLine).ToList();
-            return lines[lines.FindIndex(l => l.EndsWith(". " + label)) + 1].Split(". ", 2)[1];
+            var lines = s.Lines;
+            return lines[lines.IndexOf(label) + 1];
         }
 
         [Fact]

@@ -67,16 +67,22 @@ namespace FashionApp.Tests
             return Screen;
         }
 
+        /// <summary>The texts of the screen's numbered lines, in order: line N is Lines[N - 1].</summary>
+        public List<string> Lines => Screen.Split(Environment.NewLine)
+            .Select(l => l.Split(". ", 2))
+            .Where(p => p.Length == 2 && int.TryParse(p[0], out _))
+            .Select(p => p[1])
+            .ToList();
+
         /// <summary>The number of the first line that reads the text, or else starts with it.</summary>
         public int Line(string text)
         {
-            var lines = Screen.Split(Environment.NewLine)
-                .Select(l => l.Split(". ", 2))
-                .Where(p => p.Length == 2 && int.TryParse(p[0], out _))
-                .ToList();
-            var line = lines.FirstOrDefault(p => p[1] == text) ?? lines.FirstOrDefault(p => p[1].StartsWith(text));
-            Assert.True(line != null, "no line '" + text + "' on the screen:\n" + Screen);
-            return int.Parse(line[0]);
+            var lines = Lines;
+            int index = lines.IndexOf(text);
+            if (index < 0)
+                index = lines.FindIndex(l => l.StartsWith(text));
+            Assert.True(index >= 0, "no line '" + text + "' on the screen:\n" + Screen);
+            return index + 1;
         }
 
         public bool Shows(string text) => Screen.Split(Environment.NewLine).Any(l => l.EndsWith(". " + text) || l == text || l.StartsWith(text));
