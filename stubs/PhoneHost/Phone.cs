@@ -40,7 +40,12 @@ namespace PhoneHost
                 Device.PlatformServices = platform;
                 Device.SetIdiom(TargetIdiom.Phone);
                 DependencyService.Register<ISystemResourcesProvider, SystemResources>();
-                MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, alert) => Current?.alerts.Add(alert));
+                // The handler awaiting an alert waits for the user, not for work: it counts as idle until answered.
+                MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, alert) =>
+                {
+                    Current?.alerts.Add(alert);
+                    loop.OperationCompleted();
+                });
             }
             platform.Generation++;
             var phone = Current = new Phone();
@@ -155,6 +160,7 @@ namespace PhoneHost
             if (alert != null && (text == alert.Accept || text == alert.Cancel))
             {
                 alerts.Remove(alert);
+                loop.OperationStarted();
                 alert.SetResult(text == alert.Accept);
             }
             else
