@@ -12,6 +12,7 @@ namespace FashionApp.Views
     {
         private API_Call apiCall = new API_Call();
         private DataWork dataWork = new DataWork();
+        Global_Functions G_Functions = new Global_Functions();
         public object _obj;
 
         public LoginPage()
@@ -56,6 +57,7 @@ namespace FashionApp.Views
                     login.QRCode = LoginInfoData.QRCode;
                     Global_Variable.User_QRCode = LoginInfoData.QRCode;
                     DependencyService.Get<ISQLite>().InsertLoginInfo(login); 
+                    G_Functions.GetAccountBalance();
                     // The "//" prefix makes this an absolute Shell route, so the page stack is
                     // replaced.
                     await Shell.Current.GoToAsync("//ShopPage"); 

@@ -9,7 +9,7 @@ namespace FashionApp.Tests
 
         static int Count(Session s, string text) => s.Lines.Count(l => l == text);
 
-        static string After(Session s, string label)
+        internal static string After(Session s, string label)
         {
             var lines = s.Lines;
             return lines[lines.IndexOf(label) + 1];
@@ -124,12 +124,15 @@ namespace FashionApp.Tests
         [Fact]
         public void Cart_ShowsTotals_AndPlusMinusRemoveChangeThem()
         {
-            var s = Session.Start(Demo);
+            var s = Session.Start();
+            s.Tap("[Log in]");
+            s.Tap("Continue with demo account");
             s.Type("Search Obredor.com", "shirt");
             s.Tap("[Add to Cart]");
             s.Tap("[Add to Cart]");
             s.Do("tab Cart");
             Assert.Equal(("2", "33", "5000.00"), (After(s, "Items:"), After(s, "Amount:"), After(s, "Balance:")));
+            Assert.Contains("[Check-Out]", s.Lines);
             s.Tap("[+]");
             Assert.Equal(("3", "48"), (After(s, "Items:"), After(s, "Amount:")));
             s.Tap("[-]");

@@ -44,6 +44,21 @@ namespace FashionApp.Tests
         }
 
         [Fact]
+        public void LogIn_AsAnotherAccountAfterSignOut_CartAndTransactionShowThatAccountsBalance()
+        {
+            var s = Session.Start(Demo);
+            s.Do("tab About");
+            s.Tap("[Account]");
+            s.Tap("[Sign-out]");
+            s.Do("Yes");
+            s.LogIn("CUSAC-0003", "Third#Pass3");
+            s.Do("tab Cart");
+            Assert.Equal("300.00", JobTests.After(s, "Balance:"));
+            s.Do("tab Transaction");
+            Assert.Equal("300.00", JobTests.After(s, "Your Balance:"));
+        }
+
+        [Fact]
         public void Transfer_Verify_RefusesEmptyOwnNotANumberZeroPastBalanceAndUnknown()
         {
             var s = Session.Start(Demo);
