@@ -35,7 +35,7 @@ namespace PhoneHost
         {
             if (loop == null)
             {
-                loop = new MainLoop();
+                loop = new MainLoop { Crashed = text => Current?.Show(text) };
                 platform = new PlatformServices(loop, text => Current?.Show(text));
                 Device.PlatformServices = platform;
                 Device.SetIdiom(TargetIdiom.Phone);

@@ -16,6 +16,9 @@ namespace PhoneHost
         readonly Thread thread;
         int pending, running;
 
+        /// <summary>Tells of an error the app left unhandled, which stops the app on a phone.</summary>
+        public Action<string> Crashed { get; set; }
+
         public MainLoop()
         {
             thread = new Thread(() =>
@@ -25,7 +28,7 @@ namespace PhoneHost
                 {
                     Interlocked.Increment(ref running);
                     try { work(); }
-                    catch (Exception e) { Console.Error.WriteLine("app error: " + e); }
+                    catch (Exception e) { Console.Error.WriteLine("app error: " + e); Crashed?.Invoke("app error: " + e.Message); }
                     finally { Interlocked.Decrement(ref running); }
                 }
             }) { IsBackground = true, Name = "main" };

@@ -62,6 +62,7 @@ namespace FashionApp.Tests
         public string Do(string command)
         {
             Screen = Phone.Do(command);
+            Assert.False(Screen.Contains("* app error"), "the app stopped on an error:\n" + Screen);
             while (!KeepNotifications && Page == "Notification_Popup (popup)")
                 Screen = Phone.Do("tap " + Line("[OK]"));
             return Screen;
