@@ -90,7 +90,7 @@ namespace FashionApp
                         string jsonResult = "";
 
                         jsonResult = await apiCall.GetSingleRecord("Transaction", "Get_Notification_Data", "EncodedArguments=" + encrypted_Arguments);
-                        while (jsonResult == "") { }
+                        if (jsonResult == "") return;
 
                         Notification_Datatable = JsonConvert.DeserializeObject<List<NotificationTable>>(jsonResult);
 

@@ -22,7 +22,7 @@ namespace FashionApp
             {
                 string encrypted_Arguments = ""; encrypted_Arguments = dataWork.Encode_Password(Global_Variable.AccCode + "_MyBalance");
                 string jsonResult = ""; jsonResult = await apiCall.GetSingleRecord("Transaction", "GetAccountBalance", "EncodedArguments=" + encrypted_Arguments);
-                while (jsonResult == "") { }
+                if (jsonResult == "") { Global_Variable.AccountBalance = 0; return; }
 
                 Security_PWD_ReturnDataSet obj = JsonConvert.DeserializeObject<Security_PWD_ReturnDataSet>(jsonResult);
 

@@ -29,12 +29,11 @@ namespace FashionApp.About
             // this handler.
             result = dataWork.Encode_Password(Global_Variable.AccCode + "_" + txtNewPassword.Text);
             string data = await apiCall.GetSingleRecord("LoginInfo", "VerifyLoginInfo", "EncodedArguments=" + result);
-            // Deserializing yields null on a "null" response body, so the AccCode read below would
-            // throw.
+            // Deserializing yields null on an empty or "null" response body, which counts as invalid.
             AccountLoginDataset obj = JsonConvert.DeserializeObject<AccountLoginDataset>(data);
             LoginInfo Login_Info = new LoginInfo();
 
-            if (obj.AccCode == Global_Variable.AccCode && obj.VerificationResult == "1")
+            if (obj?.AccCode == Global_Variable.AccCode && obj.VerificationResult == "1")
             {
                 
             }
@@ -112,8 +111,8 @@ namespace FashionApp.About
                 LoginInfo Login_Info = new LoginInfo();
 
                 // A reply counts only if it names this account; "1" means changed and "2" means
-                // the old password was refused.
-                if (obj.AccCode == Global_Variable.AccCode && obj.VerificationResult == "1")
+                // the old password was refused. No reply (null) fails.
+                if (obj?.AccCode == Global_Variable.AccCode && obj.VerificationResult == "1")
                 {
                     lbWarning.Text = "Your Password has been changed successfully!";
                     lbWarning.TextColor = Color.Green;
@@ -124,7 +123,7 @@ namespace FashionApp.About
                     txtRetypeNewPassword.Text = "";
                     return;
                 }
-                else if(obj.AccCode == Global_Variable.AccCode && obj.VerificationResult == "2")
+                else if(obj?.AccCode == Global_Variable.AccCode && obj.VerificationResult == "2")
                 {
                     lbWarning.Text = "Your Old Password is invalid!";
                     lbWarning.TextColor = Color.Red;

@@ -67,7 +67,8 @@ namespace FashionApp.History
             string Encoded_Password = dataWork.Encode_Password(Global_Variable.AccCode + "_HistoryList"); // Encode data using DatWork class function
             string whatToGet = await apiCall.GetSingleRecord("Transaction", "Get_History_Credit", "EncodedArguments=" + Encoded_Password);
 
-            var historyList = JsonConvert.DeserializeObject<List<History_Credit_DataSet>>(whatToGet);
+            // A failed request gives no text, which reads as no rows.
+            var historyList = JsonConvert.DeserializeObject<List<History_Credit_DataSet>>(whatToGet) ?? new List<History_Credit_DataSet>();
 
             // fill ConstructedList with values
             foreach (History_Credit_DataSet objWorks in historyList)

@@ -44,7 +44,7 @@ namespace FashionApp.History
             // The account code with a "_HistoryList" suffix goes through Encode_Password and is
             // sent as the only argument.
             var S = await api.GetSingleRecord("Transaction", "Get_History_WithDep", "EncodedArguments="+ EncodedArg);
-            List = JsonConvert.DeserializeObject<List<History_WithDep_DataSet>>(S);
+            List = JsonConvert.DeserializeObject<List<History_WithDep_DataSet>>(S) ?? new List<History_WithDep_DataSet>();
             foreach (var item in List)
             {
                 // Each row reuses the record type as display text, adding labels and folding time

@@ -73,7 +73,7 @@ namespace FashionApp.History
             var response = await api.GetSingleRecord("Transaction", "Get_History_Stock","EncodedArguments=" + EncodedText);
 
             //set the temporary list
-            Temp_History_Stock_Table = JsonConvert.DeserializeObject<List<History_Stock_DataSet>>(response);
+            Temp_History_Stock_Table = JsonConvert.DeserializeObject<List<History_Stock_DataSet>>(response) ?? new List<History_Stock_DataSet>();
 
             //construct the temporary list in a way that would be acceptable
             foreach (var item in Temp_History_Stock_Table)

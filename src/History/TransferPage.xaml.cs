@@ -51,7 +51,7 @@ namespace FashionApp.History
 
             string RetStr = await _apiCls.GetSingleRecord("Transaction", "Get_History_Transfer", "EncodedArguments=" + Sent_Str);
 
-            Resultant = JsonConvert.DeserializeObject<List<History_Transfer_DataSet>>(RetStr);
+            Resultant = JsonConvert.DeserializeObject<List<History_Transfer_DataSet>>(RetStr) ?? new List<History_Transfer_DataSet>();
 
             foreach (var item in Resultant)
             {

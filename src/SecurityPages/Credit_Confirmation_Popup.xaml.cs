@@ -128,7 +128,8 @@ namespace FashionApp.SecurityPages
             }
             catch (Exception)
             {
-
+                lbWarning.Text = "Failed to process your transaction please try again!";
+                lbWarning.TextColor = Color.Red;
             }
         }
 

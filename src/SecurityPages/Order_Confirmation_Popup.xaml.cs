@@ -59,6 +59,8 @@ namespace FashionApp.SecurityPages
             {
                 List<CartTable> model;
                 model = DependencyService.Get<ISQLite>().GetCartInfoList();
+                // A confirmation after a failed one posts the cart's lines once again, not twice.
+                _OrderList.Clear();
                 // Every posted line carries the order ID of the first cart row, so all lines go
                 // out under one order even if later rows hold other IDs.
                 long CurrentOrder_ID = 0;
@@ -119,8 +121,8 @@ namespace FashionApp.SecurityPages
             }
             catch (Exception ex)
             {
-
-               
+                lbWarning.Text = "Failed to process your order please try again!";
+                lbWarning.TextColor = Color.Red;
             }
         }
     }

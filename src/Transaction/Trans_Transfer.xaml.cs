@@ -132,8 +132,20 @@ namespace FashionApp.Transaction
                             // encoding.
                             EncodeArguments = dataWork.Encode_Password(Global_Variable.AccCode + "_" + txtAccountCode.Text);
                             string strJsonData = "";
+                            string verifiedCode = txtAccountCode.Text, verifiedAmount = txtTransferAmount.Text;
                             strJsonData = await apiCall.GetSingleRecord("Transaction", "Verify_Receiver_AccountCode", "EncodedArguments=" + EncodeArguments);
-                            while (strJsonData == ""){}
+                            // An edit made while the server answered has reset the form: this
+                            // answer is for the old fields.
+                            if (txtAccountCode.Text != verifiedCode || txtTransferAmount.Text != verifiedAmount)
+                                return;
+                            if (strJsonData == "")
+                            {
+                                lbWarningTitle.Text = "Verification Process:";
+                                lbWarningTitle.TextColor = Color.Red;
+                                lbWarning.Text = "Failed to verify the account code, please try again!";
+                                lbWarning.TextColor = Color.FromHex("#FAA57A");
+                                return;
+                            }
                             Verified_Account_Info_DataSet verified_Account_Info_DataSet = JsonConvert.DeserializeObject<Verified_Account_Info_DataSet>(strJsonData);
 
                             string DecodedDataVerificationResult = dataWork.Decode_Password(verified_Account_Info_DataSet.VerificationResult);

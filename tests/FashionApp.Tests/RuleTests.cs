@@ -1,4 +1,5 @@
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.Text.Json;
 using FashionApp.Classes;
 using Xunit;
@@ -28,6 +29,19 @@ namespace FashionApp.Tests
         {
             var s = Session.Start(Demo, keepPassword);
             Assert.Equal(page, s.Page);
+        }
+
+        [Fact]
+        public void Start_WithTheServerDown_OpensHome_ShowsNoBalance_AndPollsWithoutSpinning()
+        {
+            var s = Session.Start(Demo, serverUp: false);
+            Assert.Equal("ShopPage", s.Page);
+            s.Do("tab Transaction");
+            Assert.Equal("0", JobTests.After(s, "Your Balance:"));
+            s.Do("wait 10.5");
+            var cpu = Process.GetCurrentProcess().TotalProcessorTime;
+            s.Do("wait 2");
+            Assert.True(Process.GetCurrentProcess().TotalProcessorTime - cpu < TimeSpan.FromSeconds(1), "a thread spins");
         }
 
         [Fact]
@@ -80,6 +94,42 @@ namespace FashionApp.Tests
                 Assert.True(s.Shows(warning), warning + "\n" + s.Screen);
                 Assert.False(s.Shows("[Transfer]"));
             }
+            s.Type("txtTransferAmount", "100");
+            s.Type("txtAccountCode", "CUSAC-0002");
+            s.Server.Stop();
+            s.Tap("[image NonVerify.png]");
+            Assert.True(s.Shows("Failed to verify the account code, please try again!"));
+        }
+
+        [Fact]
+        public void Transfer_AReplyTheAppCannotRead_SaysTheTransferFailed()
+        {
+            var s = Session.Start(Demo);
+            s.Do("tab Transaction");
+            s.Type("txtTransferAmount", "100");
+            s.Type("txtAccountCode", "CUSAC-0002");
+            s.Tap("[image NonVerify.png]");
+            s.Tap("[Transfer]");
+            s.EnterSecurityCode(DemoPassword);
+            s.ServerAnswers("<html>");
+            s.Tap("[Yes Confirm]");
+            Assert.True(s.Shows("Failed to process your transaction please try again!"));
+        }
+
+        [Fact]
+        public void MobileCredit_AReplyTheAppCannotRead_SaysTheRechargeFailed()
+        {
+            var s = Session.Start(Demo);
+            s.Do("tab Transaction");
+            s.Tap("[Mobile Credits]");
+            s.Type("txtRechargingAmount", "20");
+            s.Type("txtContactNumber", "0791234567");
+            s.Tap("[image NonVerify.png]");
+            s.Tap("[Recharge]");
+            s.EnterSecurityCode(DemoPassword);
+            s.ServerAnswers("<html>");
+            s.Tap("[Yes Confirm]");
+            Assert.True(s.Shows("Failed to process your transaction please try again!"));
         }
 
         [Fact]
@@ -125,6 +175,12 @@ namespace FashionApp.Tests
                 s.Tap("[Change]");
                 Assert.True(s.Shows(warning), warning + "\n" + s.Screen);
             }
+            s.Server.Stop();
+            s.Type("txtOldPassword", DemoPassword);
+            s.Type("txtNewPassword", "New#Pass99");
+            s.Type("txtRetypeNewPassword", "New#Pass99");
+            s.Tap("[Change]");
+            Assert.True(s.Shows("Faild to change your password!"));
         }
 
         [Theory]
@@ -171,6 +227,34 @@ namespace FashionApp.Tests
             s.Tap("[Cancel]");
             Assert.Equal("CartPage", s.Page);
             Assert.Single(Session.Store.GetCartInfoList());
+        }
+
+        [Fact]
+        public void CheckOut_AReplyTheAppCannotRead_SaysTheOrderFailed_AndConfirmingAgainPostsEachLineOnce()
+        {
+            var s = Session.Start(Demo);
+            s.Type("Search Obredor.com", "pen");
+            s.Tap("[Add to Cart]");
+            s.Do("tab Cart");
+            s.Tap("[Check-Out]");
+            s.EnterSecurityCode(DemoPassword);
+            s.ServerAnswers("<html>");
+            s.Tap("[Yes Confirm]");
+            Assert.True(s.Shows("Failed to process your order please try again!"));
+            s.Tap("[Yes Confirm]");
+            Assert.Single(JsonDocument.Parse(s.Posted.Last()).RootElement.EnumerateArray());
+        }
+
+        [Fact]
+        public void History_WithTheServerDown_ListsNothing_AndTheAppGoesOn()
+        {
+            var s = Session.Start(Demo);
+            s.Server.Stop();
+            s.Do("tab History");
+            s.Tap("[Transfer]");
+            s.Tap("[Wi.De.]");
+            s.Tap("[Credits]");
+            Assert.Equal("CreditPage", s.Page);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ extern alias shop;
 using System.Collections.Specialized;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json;
 using FashionApp;
 using FashionApp.Classes;
@@ -27,7 +28,7 @@ namespace FashionApp.Tests
         public Phone Phone { get; private set; }
         public string Screen { get; private set; }
 
-        public static Session Start(string savedLogin = null, string keepPassword = "True")
+        public static Session Start(string savedLogin = null, string keepPassword = "True", bool serverUp = true)
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", storeFolder);
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -37,6 +38,8 @@ namespace FashionApp.Tests
             // Servers of earlier sessions stay up: their apps' last requests still get answers.
             var server = new ShopServer(Path.Combine(AppContext.BaseDirectory, "seed.json"));
             server.Start($"http://127.0.0.1:{port}/");
+            if (!serverUp)
+                server.Stop();
             Environment.SetEnvironmentVariable("FASHIONAPP_API_BASE", $"http://127.0.0.1:{port}/api/");
 
             var store = new SQLiteService();
@@ -49,12 +52,43 @@ namespace FashionApp.Tests
             Global_Variable.AccCode = "";
             Global_Variable.AccountBalance = 0;
 
-            var session = new Session { Server = server, Phone = Phone.Start() };
+            var session = new Session { Server = server, address = $"http://127.0.0.1:{port}/", Phone = Phone.Start() };
             session.Screen = session.Phone.Screen();
             return session;
         }
 
         public static ISQLite Store => new SQLiteService();
+
+        string address, reply;
+        HttpListener broken;
+
+        /// <summary>The bodies the app posted since the server broke, in order.</summary>
+        public List<string> Posted { get; } = new List<string>();
+
+        /// <summary>Stops the API server; a broken one at its address answers every call with the reply.</summary>
+        public void ServerAnswers(string reply)
+        {
+            this.reply = reply;
+            if (broken != null)
+                return;
+            Server.Stop();
+            broken = new HttpListener();
+            broken.Prefixes.Add(address);
+            broken.Start();
+            Task.Run(async () =>
+            {
+                while (true)
+                {
+                    var context = await broken.GetContextAsync();
+                    var body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                    if (body != "")
+                        lock (Posted)
+                            Posted.Add(body);
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(this.reply));
+                    context.Response.Close();
+                }
+            });
+        }
 
         /// <summary>Whether notification popups stay up; otherwise the user closes each as it comes.</summary>
         public bool KeepNotifications { get; set; }
