@@ -33,59 +33,72 @@ namespace FashionApp.Views
         List<ItemList> ConstructedList_SearchList;
         public List<CartTable_DS> CartList_List { get; set; }
         /* Search */
+        int searchNumber;
         async void GetSearchList(string Searched_Input)
         {
-            List<ItemList> lstCars = new List<ItemList>();
-            ConstructedList_SearchList = new List<ItemList>();
-            apiCall = new API_Call();
-            // The search text is passed as a raw query fragment; the caller has already
-            // lower-cased it.
-            string result = await apiCall.GetSingleRecord("HomePage", "GetSearchItems", "Searched_Input=" + Searched_Input);
-            lstCars = JsonConvert.DeserializeObject<List<ItemList>>(result);
-            Xamarin.Forms.ImageSource _Source = null;
-            foreach (var cat in lstCars)
+            int search = ++searchNumber;
+            try
             {
-                /* Check whether the item is already in the cart */
-                CartTable _infoResult = Xamarin.Forms.DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
-                // An item already present in local cart storage is shown without the add option.
-                bool _AddToCart = true;
-                if(_infoResult == null)
+                List<ItemList> lstCars = new List<ItemList>();
+                ConstructedList_SearchList = new List<ItemList>();
+                apiCall = new API_Call();
+                // The search text is escaped into the query; the caller has already lower-cased
+                // it.
+                string result = await apiCall.GetSingleRecord("HomePage", "GetSearchItems", "Searched_Input=" + Uri.EscapeDataString(Searched_Input));
+                // An answer overtaken by a later keystroke's search is dropped.
+                if (search != searchNumber)
+                    return;
+                lstCars = JsonConvert.DeserializeObject<List<ItemList>>(result);
+                Xamarin.Forms.ImageSource _Source = null;
+                foreach (var cat in lstCars)
                 {
-                    _AddToCart = true;
-                }
-                else
-                {
-                    _AddToCart = false;
-                }
-
-                _Source = ImageSource.FromStream(
-                    () =>
+                    /* Check whether the item is already in the cart */
+                    CartTable _infoResult = Xamarin.Forms.DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
+                    // An item already present in local cart storage is shown without the add option.
+                    bool _AddToCart = true;
+                    if(_infoResult == null)
                     {
-                        // The stream factory runs each time the image loads, so decoding happens
-                        // lazily; a malformed Base64 Image throws at display time, not here.
-                        var stream = new MemoryStream(Convert.FromBase64String(cat.Image));
-                        return stream;
+                        _AddToCart = true;
+                    }
+                    else
+                    {
+                        _AddToCart = false;
+                    }
 
-                    });
-                ConstructedList_SearchList.Add(new ItemList {
-                    SID = cat.SID,
-                    DSID = cat.DSID,
-                    MSID = cat.MSID,
-                    StockCode = cat.StockCode,
-                    Src_Image = _Source,
-                    Name = cat.Name,
-                    Price = cat.Price,
-                    AddToCart = _AddToCart,                    
-                    Image = cat.Image,
-                    TypeName = cat.TypeName,
-                    TypeNameValue = cat.TypeNameValue,
-                    SubTypeName = cat.SubTypeName,
-                    SubTypeNameValue = cat.SubTypeNameValue,
-                    TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
-                    SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
-    });
+                    _Source = ImageSource.FromStream(
+                        () =>
+                        {
+                            // The stream factory runs each time the image loads, so decoding happens
+                            // lazily; a malformed Base64 Image throws at display time, not here.
+                            var stream = new MemoryStream(Convert.FromBase64String(cat.Image));
+                            return stream;
+
+                        });
+                    ConstructedList_SearchList.Add(new ItemList {
+                        SID = cat.SID,
+                        DSID = cat.DSID,
+                        MSID = cat.MSID,
+                        BCateID = cat.BCateID,
+                        SCateID = cat.SCateID,
+                        StockCode = cat.StockCode,
+                        Src_Image = _Source,
+                        Name = cat.Name,
+                        Price = cat.Price,
+                        AddToCart = _AddToCart,                    
+                        Image = cat.Image,
+                        TypeName = cat.TypeName,
+                        TypeNameValue = cat.TypeNameValue,
+                        SubTypeName = cat.SubTypeName,
+                        SubTypeNameValue = cat.SubTypeNameValue,
+                        TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
+                        SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
+        });
+                }
+                ColView1.ItemsSource = ConstructedList_SearchList;
             }
-            ColView1.ItemsSource = ConstructedList_SearchList;
+            catch (Exception)
+            {
+            }
         }
         protected override void OnAppearing()
         {
@@ -223,10 +236,10 @@ namespace FashionApp.Views
             var _Item = (ItemList)((Button)sender).BindingContext;
             long _MSID = _Item.MSID;
             ((Button)sender).IsVisible = false;
-            // The flag is cleared on the constructed list as well as hiding the button, so the row
+            // The flag is cleared on the row's own item as well as hiding the button, so the row
             // keeps showing as already added if the view re-binds.
-            ConstructedList_SearchList.Where(x => x.MSID == _MSID).First().AddToCart = false;
-            ItemList _Data = ConstructedList_SearchList.Where(x => x.MSID == _MSID).First();
+            _Item.AddToCart = false;
+            ItemList _Data = _Item;
             // A newly added item is stored with quantity 1; the cart view only reflects it after
             // the search is cleared and GetCartList runs.
             UpdateDataInfoForCart(_Data);

@@ -125,13 +125,13 @@ namespace FashionApp.Views
             switch (e.StatusType)
             {
                 case GestureStatus.Running:
-                    // Limited to 0..-|content − page|. For example, content 800 wide on a page 400
-                    // wide can move from 0 to -400. When content and page are the same size, it
-                    // cannot move.
+                    // Limited to 0..-|scaled content − page|. For example, content 400 wide zoomed
+                    // to scale 2 on a page 400 wide can move from 0 to -400. Unzoomed content of
+                    // the page's size cannot move.
                     Content.TranslationX =
-                    Math.Max(Math.Min(0, x + e.TotalX), -Math.Abs(Content.Width - Application.Current.MainPage.Width));
+                    Math.Max(Math.Min(0, x + e.TotalX), -Math.Abs(Content.Width * Content.Scale - Application.Current.MainPage.Width));
                     Content.TranslationY =
-                    Math.Max(Math.Min(0, y + e.TotalY), -Math.Abs(Content.Height - Application.Current.MainPage.Height));
+                    Math.Max(Math.Min(0, y + e.TotalY), -Math.Abs(Content.Height * Content.Scale - Application.Current.MainPage.Height));
                     break;
                 case GestureStatus.Completed:
                     // Saved only on Completed. Saving on Running would add TotalX twice within a
@@ -161,8 +161,8 @@ namespace FashionApp.Views
 
                 string jasonstring = "";
                 jasonstring = await apiCall.GetSingleRecord("ItemDescription", "Get_DataSetNo_1", "MSID=" + Global_Variable.MSID_ItemDescription.ToString());
-                while (jasonstring == "")
-                { }
+                if (jasonstring == "")
+                { return; }
                 // The labels always show the first record, so the header shows one item however
                 // many rows come back.
                 var data = JsonConvert.DeserializeObject<List<DataSetNo_1>>(jasonstring);
@@ -184,8 +184,8 @@ namespace FashionApp.Views
 
                 jasonstring = "";
                 jasonstring = await apiCall.GetSingleRecord("ItemDescription", "Get_DataSetNo_2", "MSID=" + Global_Variable.MSID_ItemDescription.ToString());
-                while (jasonstring == "")
-                { }
+                if (jasonstring == "")
+                { return; }
                 var data2 = JsonConvert.DeserializeObject<List<DataSetNo_2>>(jasonstring);
                 foreach (var item in data2)
                 {
@@ -227,8 +227,8 @@ namespace FashionApp.Views
 
                 jasonstring = "";
                 jasonstring = await apiCall.GetSingleRecord("ItemDescription", "Get_DataSetNo_3", "MSID=" + Global_Variable.MSID_ItemDescription.ToString());
-                while (jasonstring == "")
-                { }
+                if (jasonstring == "")
+                { return; }
                 var data3 = JsonConvert.DeserializeObject<List<DataSetNo_3>>(jasonstring);
                 foreach (var item in data3)
                 {
@@ -263,8 +263,8 @@ namespace FashionApp.Views
         {
             try
             {
-                while (_DataSetNo_2.Count <= 0)
-                { }
+                if (_DataSetNo_2.Count <= 0)
+                { return; }
                 List<SubList> ConstructedList = new List<SubList>();
                 ImageSource src_Img = null;
                 foreach (var _list in _DataSetNo_2)
@@ -406,8 +406,8 @@ namespace FashionApp.Views
         {
             try
             {
-                while (_DataSetNo_3.Count <= 0)
-                { }
+                if (_DataSetNo_3.Count <= 0)
+                { return; }
                 List<MicroList> ConstructedList = new List<MicroList>();
                 if (DSID == 0)
                 { DSID = _DataSetNo_2[0].DSID; }
@@ -483,8 +483,8 @@ namespace FashionApp.Views
         {
             try
             {
-                while (_DataSetNo_2.Count <= 0)
-                { }
+                if (_DataSetNo_2.Count <= 0)
+                { return; }
                 List<MainList> ConstructedList = new List<MainList>();
                 ImageSource src_Img = null;
                 if (DSID == 0)
@@ -589,6 +589,9 @@ namespace FashionApp.Views
         #region Lifecycle_Settings
         protected override void OnAppearing()
         {
+            // The carousel is emptied when the page is left, so it is filled again for the
+            // picked variant on return.
+            FillMainList(_DataSetNo_3.Where(x => x.MSID == _Selected_MSID).Select(x => x.DSID).FirstOrDefault());
             base.OnAppearing();
         }
         protected override void OnDisappearing()
@@ -652,50 +655,63 @@ namespace FashionApp.Views
                 Grid.SetRowSpan(ColView1, 2);
             }
         }
+        int searchNumber;
         /// <summary>
         /// Fetches the matches and marks each one with AddToCart false when its MSID is already in
-        /// the local cart, so its button can be hidden.
+        /// the local cart, so its button can be hidden. A failure is swallowed.
         /// </summary>
         private async void GetSearchList(string Searched_Input)
         {
-            ConstructedList_SearchList = new List<ItemList>();
-            apiCall = new API_Call();
-
-            List<ItemList> _searched_SKU = JsonConvert.DeserializeObject<List<ItemList>>(await apiCall.GetSingleRecord("HomePage", "GetSearchItems", "Searched_Input=" + Searched_Input));
-            ImageSource src_Img = null;
-            foreach (var cat in _searched_SKU)
+            int search = ++searchNumber;
+            try
             {
-                var check = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
-                bool addAllow = true;
-                if (check == null)
-                { addAllow = true; }
-                else
-                { addAllow = false; }
+                ConstructedList_SearchList = new List<ItemList>();
+                apiCall = new API_Call();
 
-                src_Img = ImageSource.FromStream(() => new System.IO.MemoryStream(Convert.FromBase64String(cat.Image)));
-                ConstructedList_SearchList.Add
-                    (
-                        new ItemList
-                        {
-                            SID = cat.SID,
-                            DSID = cat.DSID,
-                            MSID = cat.MSID,
-                            StockCode = cat.StockCode,
-                            Src_Image = src_Img,
-                            Name = cat.Name,
-                            Price = cat.Price,
-                            AddToCart = addAllow,
-                            Image = cat.Image,
-                            TypeName = cat.TypeName,
-                            TypeNameValue = cat.TypeNameValue,
-                            SubTypeName = cat.SubTypeName,
-                            SubTypeNameValue = cat.SubTypeNameValue,
-                            TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
-                            SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
-                        }
-                    );
+                string searched = await apiCall.GetSingleRecord("HomePage", "GetSearchItems", "Searched_Input=" + Uri.EscapeDataString(Searched_Input));
+                // An answer overtaken by a later keystroke's search is dropped.
+                if (search != searchNumber)
+                    return;
+                List<ItemList> _searched_SKU = JsonConvert.DeserializeObject<List<ItemList>>(searched);
+                ImageSource src_Img = null;
+                foreach (var cat in _searched_SKU)
+                {
+                    var check = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
+                    bool addAllow = true;
+                    if (check == null)
+                    { addAllow = true; }
+                    else
+                    { addAllow = false; }
+
+                    src_Img = ImageSource.FromStream(() => new System.IO.MemoryStream(Convert.FromBase64String(cat.Image)));
+                    ConstructedList_SearchList.Add
+                        (
+                            new ItemList
+                            {
+                                SID = cat.SID,
+                                DSID = cat.DSID,
+                                MSID = cat.MSID,
+                                BCateID = cat.BCateID,
+                                SCateID = cat.SCateID,
+                                StockCode = cat.StockCode,
+                                Src_Image = src_Img,
+                                Name = cat.Name,
+                                Price = cat.Price,
+                                AddToCart = addAllow,
+                                Image = cat.Image,
+                                TypeName = cat.TypeName,
+                                TypeNameValue = cat.TypeNameValue,
+                                SubTypeName = cat.SubTypeName,
+                                SubTypeNameValue = cat.SubTypeNameValue,
+                                TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
+                                SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
+                            }
+                        );
+                }
+                ColView1.ItemsSource = ConstructedList_SearchList;
             }
-            ColView1.ItemsSource = ConstructedList_SearchList;
+            catch (Exception)
+            { }
         }
         private async void Goto_ItemDescription(object sender, EventArgs e)
         {
@@ -733,8 +749,8 @@ namespace FashionApp.Views
             // The button is hidden and the entry is flagged together, so a rebind of the list does
             // not offer the same item again.
             btn.IsVisible = false;
-            ConstructedList_SearchList.Where(x => x.MSID == _MSID).First().AddToCart = false;
-            var sLine = ConstructedList_SearchList.Where(x => x.MSID == _MSID).First();
+            obj.AddToCart = false;
+            var sLine = obj;
             UpdateDataInfoForCart(sLine);
         }
     }

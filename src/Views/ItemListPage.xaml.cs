@@ -14,12 +14,12 @@ namespace FashionApp.Views
         /// </summary>
         private API_Call apiCall;
         /// <summary>
-        /// Backs ColView1 and is rebuilt on every search, so btSearchList_Clicked looks items up in
-        /// the latest search results only.
+        /// Backs ColView1 and is rebuilt on every search.
         /// </summary>
         private List<ItemList> ConstructedList_SearchList = null;
+        int searchNumber;
         /// <summary>
-        /// Backs CateItemList. btAddToCart_From_List finds clicked items here by MSID.
+        /// Backs CateItemList.
         /// </summary>
         private List<ItemList> ConstructedList_CateItem = null;
         public List<Category> SearchList_List { get; set; }
@@ -41,53 +41,64 @@ namespace FashionApp.Views
 
         /// <summary>
         /// Called on every keystroke and not awaited, so several requests can be in flight at once.
-        /// Whichever finishes last sets ColView1, even if it answers older text.
+        /// Only the latest keystroke's answer sets ColView1; a failed one is swallowed.
         /// </summary>
         async void GetSearchList(string Searched_Input)
         {
-            List<ItemList> Cate_ATempListItem = new List<ItemList>();
-            ConstructedList_SearchList = new List<ItemList>();
-
-            apiCall = new API_Call();
-            string getResponse = await apiCall.GetSingleRecord("HomePage", "GetSearchItems", $"Searched_Input={Searched_Input}");
-            Cate_ATempListItem = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ItemList>>(getResponse);
-            ImageSource _ImageSource = null;
-            foreach (var cat in Cate_ATempListItem)
+            int search = ++searchNumber;
+            try
             {
-                // An item that already has a row in the local cart starts with its add button
-                // hidden.
-                CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
-                bool AddToCart;
-                if (_Cart_Info_By_SID == null)
-                { AddToCart = true; }
-                else { AddToCart = false; }
+                List<ItemList> Cate_ATempListItem = new List<ItemList>();
+                ConstructedList_SearchList = new List<ItemList>();
 
-
-                // The lambda reads cat.Image only when the image is loaded, and each call decodes
-                // the base64 string again.
-                _ImageSource = ImageSource.FromStream(() => new System.IO.MemoryStream(Convert.FromBase64String(cat.Image)));
-
-                ConstructedList_SearchList.Add(new ItemList()
+                apiCall = new API_Call();
+                string getResponse = await apiCall.GetSingleRecord("HomePage", "GetSearchItems", $"Searched_Input={Uri.EscapeDataString(Searched_Input)}");
+                if (search != searchNumber)
+                    return;
+                Cate_ATempListItem = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ItemList>>(getResponse);
+                ImageSource _ImageSource = null;
+                foreach (var cat in Cate_ATempListItem)
                 {
-                    SID = cat.SID,
-                    DSID = cat.DSID,
-                    MSID = cat.MSID,
-                    StockCode = cat.StockCode,
-                    Src_Image = _ImageSource,
-                    Name = cat.Name,
-                    Price = cat.Price,
-                    AddToCart = AddToCart,
-                    Image = cat.Image,
-                    TypeName = cat.TypeName,
-                    TypeNameValue = cat.TypeNameValue,
-                    SubTypeName = cat.SubTypeName,
-                    SubTypeNameValue = cat.SubTypeNameValue,
-                    TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
-                    SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
-                });
-            }
+                    // An item that already has a row in the local cart starts with its add button
+                    // hidden.
+                    CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
+                    bool AddToCart;
+                    if (_Cart_Info_By_SID == null)
+                    { AddToCart = true; }
+                    else { AddToCart = false; }
 
-            ColView1.ItemsSource = ConstructedList_SearchList;
+
+                    // The lambda reads cat.Image only when the image is loaded, and each call decodes
+                    // the base64 string again.
+                    _ImageSource = ImageSource.FromStream(() => new System.IO.MemoryStream(Convert.FromBase64String(cat.Image)));
+
+                    ConstructedList_SearchList.Add(new ItemList()
+                    {
+                        SID = cat.SID,
+                        DSID = cat.DSID,
+                        MSID = cat.MSID,
+                        BCateID = cat.BCateID,
+                        SCateID = cat.SCateID,
+                        StockCode = cat.StockCode,
+                        Src_Image = _ImageSource,
+                        Name = cat.Name,
+                        Price = cat.Price,
+                        AddToCart = AddToCart,
+                        Image = cat.Image,
+                        TypeName = cat.TypeName,
+                        TypeNameValue = cat.TypeNameValue,
+                        SubTypeName = cat.SubTypeName,
+                        SubTypeNameValue = cat.SubTypeNameValue,
+                        TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
+                        SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
+                    });
+                }
+
+                ColView1.ItemsSource = ConstructedList_SearchList;
+            }
+            catch (Exception)
+            {
+            }
         }
 
 
@@ -97,44 +108,52 @@ namespace FashionApp.Views
         /// </summary>
         async void GetCateItemList()
         {
-            List<ItemList> Cate_Aitem = new List<ItemList>();
-            ConstructedList_CateItem = new List<ItemList>();
-
-            apiCall = new API_Call();
-            string getResponse = await apiCall.GetSingleRecord("HomePage", "GetSmallCategoryItems", $"SCateID={Global_Variable.SCateID_ItemListPage.ToString()}");
-            Cate_Aitem = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ItemList>>(getResponse);
-            ImageSource _ImageSource = null;
-            foreach (var cat in Cate_Aitem)
+            try
             {
-                CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
-                bool AddToCart;
-                if (_Cart_Info_By_SID == null)
-                { AddToCart = true; }
-                else { AddToCart = false; }
+                List<ItemList> Cate_Aitem = new List<ItemList>();
+                ConstructedList_CateItem = new List<ItemList>();
 
-                _ImageSource = ImageSource.FromStream(() => new System.IO.MemoryStream(Convert.FromBase64String(cat.Image)));
-
-                ConstructedList_CateItem.Add(new ItemList()
+                apiCall = new API_Call();
+                string getResponse = await apiCall.GetSingleRecord("HomePage", "GetSmallCategoryItems", $"SCateID={Global_Variable.SCateID_ItemListPage.ToString()}");
+                Cate_Aitem = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ItemList>>(getResponse);
+                ImageSource _ImageSource = null;
+                foreach (var cat in Cate_Aitem)
                 {
-                    SID = cat.SID,
-                    DSID = cat.DSID,
-                    MSID = cat.MSID,
-                    StockCode = cat.StockCode,
-                    Src_Image = _ImageSource,
-                    Name = cat.Name,
-                    Price = cat.Price,
-                    AddToCart = AddToCart,
-                    Image = cat.Image,
-                    TypeName = cat.TypeName,
-                    TypeNameValue = cat.TypeNameValue,
-                    SubTypeName = cat.SubTypeName,
-                    SubTypeNameValue = cat.SubTypeNameValue,
-                    TypeNameTitle = cat.TypeName+" : "+cat.TypeNameValue,
-                    SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
-                }) ;
-            }
+                    CartTable _Cart_Info_By_SID = DependencyService.Get<ISQLite>().GetCartInfo(cat.MSID);
+                    bool AddToCart;
+                    if (_Cart_Info_By_SID == null)
+                    { AddToCart = true; }
+                    else { AddToCart = false; }
 
-            CateItemList.ItemsSource = ConstructedList_CateItem;
+                    _ImageSource = ImageSource.FromStream(() => new System.IO.MemoryStream(Convert.FromBase64String(cat.Image)));
+
+                    ConstructedList_CateItem.Add(new ItemList()
+                    {
+                        SID = cat.SID,
+                        DSID = cat.DSID,
+                        MSID = cat.MSID,
+                        BCateID = cat.BCateID,
+                        SCateID = cat.SCateID,
+                        StockCode = cat.StockCode,
+                        Src_Image = _ImageSource,
+                        Name = cat.Name,
+                        Price = cat.Price,
+                        AddToCart = AddToCart,
+                        Image = cat.Image,
+                        TypeName = cat.TypeName,
+                        TypeNameValue = cat.TypeNameValue,
+                        SubTypeName = cat.SubTypeName,
+                        SubTypeNameValue = cat.SubTypeNameValue,
+                        TypeNameTitle = cat.TypeName+" : "+cat.TypeNameValue,
+                        SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
+                    }) ;
+                }
+
+                CateItemList.ItemsSource = ConstructedList_CateItem;
+            }
+            catch (Exception)
+            {
+            }
         }
 
 
@@ -210,15 +229,9 @@ namespace FashionApp.Views
             Button bt = (Button)sender;
             bt.IsVisible = false;
 
-            // First() throws if no item has this MSID. If two items share an MSID, only the first
-            // one is updated and saved.
-            ConstructedList_SearchList
-                .Where(x => x.MSID == _MSID)
-                .First()
-                .AddToCart = false;
-            var TObj = ConstructedList_SearchList
-                .Where(x => x.MSID == _MSID)
-                .First();
+            // The tapped row's own item is the one updated and saved.
+            lvItem.AddToCart = false;
+            var TObj = lvItem;
 
             UpdateDataInfoForCart(TObj);
         }
@@ -232,13 +245,8 @@ namespace FashionApp.Views
             Button bt = (Button)sender;
             bt.IsVisible = false;
 
-           ConstructedList_CateItem
-                .Where(x => x.MSID == _MSID)
-                .First()
-                .AddToCart = false;
-            var TObj = ConstructedList_CateItem
-                .Where(x => x.MSID == _MSID)
-                .First();
+            lvItem.AddToCart = false;
+            var TObj = lvItem;
 
             UpdateDataInfoForCart(TObj);
         }

@@ -79,37 +79,45 @@ namespace FashionApp.Views
 
         async private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
         {
-            std = new Category();
+            try
+            {
+                std = new Category();
 
-            HttpClient client = new HttpClient();
+                HttpClient client = new HttpClient();
 
-          string url = "http://192.168.0.32/api/values/GetJsonData?_InputData=value2";
+              string url = "http://192.168.0.32/api/values/GetJsonData?_InputData=value2";
 
-            // The base address holds the full URL with its query string, so GetAsync("") requests
-            // exactly that URL.
-            client.BaseAddress = new Uri(url);
+                // The base address holds the full URL with its query string, so GetAsync("") requests
+                // exactly that URL.
+                client.BaseAddress = new Uri(url);
 
 
-          HttpResponseMessage response = await client.GetAsync("");
+              HttpResponseMessage response = await client.GetAsync("");
       
-          if (response.IsSuccessStatusCode)
-          {
-              string responseData = response.Content.ReadAsStringAsync().Result;
+              if (response.IsSuccessStatusCode)
+              {
+                  string responseData = response.Content.ReadAsStringAsync().Result;
 
-          std = JsonConvert.DeserializeObject<Category>(responseData);
+              std = JsonConvert.DeserializeObject<Category>(responseData);
 
-          // The server's image string may carry a PNG data-URI prefix; it is stripped so only the
-          // raw base64 text reaches FromBase64String.
-          string base64 = std.Image.Replace("data:image/png;base64,", "");
+              // The server's image string may carry a PNG data-URI prefix; it is stripped so only the
+              // raw base64 text reaches FromBase64String.
+              string base64 = std.Image.Replace("data:image/png;base64,", "");
 
           
-          byte[] imageAsBytes = System.Convert.FromBase64String(base64);
+              byte[] imageAsBytes = System.Convert.FromBase64String(base64);
 
-          // The lambda makes a fresh MemoryStream each time the image source is read, so the byte
-          // array can be decoded more than once.
-          PlzImage.Source = ImageSource.FromStream(() => new MemoryStream(imageAsBytes));
+              // The lambda makes a fresh MemoryStream each time the image source is read, so the byte
+              // array can be decoded more than once.
+              PlzImage.Source = ImageSource.FromStream(() => new MemoryStream(imageAsBytes));
 
-          }
+              }
+            }
+            catch (Exception)
+            {
+                // An unreachable server, a reply without an image or bad base64 leaves the picture
+                // as it was.
+            }
 
         }
 
@@ -163,17 +171,16 @@ namespace FashionApp.Views
         {
             string SearchText = Search1.Text.ToLower();
 
-            // An empty search shows no products at all rather than the full list, because the
-            // source is cleared, not reset to Ilist.
+            // An empty search shows the full list again.
             if (SearchText == "")
             {
-                ColView1.ItemsSource = null;
+                ColView1.ItemsSource = Ilist;
                 return;
             }
 
             // Both the product name and the search text are lower-cased, so matching ignores case;
             // "prod" matches "Product 3". Assigning ItemsSource here replaces the XAML binding to
-            // Ilist for the rest of the page's life.
+            // Ilist, which an empty search sets again.
             IEnumerable<ProductData> Flist = Ilist.Where(c => c.ProductName.ToLower().Contains(SearchText));
 
             ColView1.ItemsSource = Flist;

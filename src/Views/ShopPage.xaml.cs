@@ -93,6 +93,7 @@ namespace FashionApp.Views
                 // Any failure in the request, the JSON or the base64 decoding is swallowed by the
                 // empty catch. The carousel then keeps its previous items, or stays empty on first
                 // load.
+                Banners = ConstructedList;
                 cvBanners.ItemsSource = ConstructedList;
             }
             catch (Exception)
@@ -377,55 +378,67 @@ namespace FashionApp.Views
             }
         }
 
+        int searchNumber;
         /// <summary>
         /// Fetches items matching the search text and marks each one with whether it is already in
-        /// the local cart. Unlike the category loaders it has no try/catch.
+        /// the local cart. Like the category loaders, any failure is swallowed by the empty catch.
         /// </summary>
         private async void GetSearchList(string Searched_Input)
         {
-            List<ItemList> myDeserializedObjList = new List<ItemList>();
-            ConstructedList_SearchList = new List<ItemList>();
-            apiCall = new API_Call();
-            string resultInString = await apiCall.GetSingleRecord("HomePage", "GetSearchItems", "Searched_Input=" + Searched_Input + "");
-            myDeserializedObjList = (List<ItemList>)Newtonsoft.Json.JsonConvert.DeserializeObject(resultInString, typeof(List<ItemList>));
-
-            ImageSource ImageItem = null;
-            foreach (ItemList cat in myDeserializedObjList)
+            int search = ++searchNumber;
+            try
             {
-                bool isShowButton = true;
-                // The cart lookup runs once per result. A row found for the MSID hides the
-                // add-to-cart button for that item.
-                ISQLite isqliteObj = DependencyService.Get<ISQLite>();
-                var row = isqliteObj.GetCartInfo(cat.MSID);
-                if (row != null)
-                    isShowButton = false;
-                else
-                    isShowButton = true;
-                ImageItem = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(cat.Image)));
-                // The title strings are built as "name : value". For example, TypeName "Size" and
-                // TypeNameValue "M" give "Size : M".
-                ConstructedList_SearchList.Add(new ItemList
+                List<ItemList> myDeserializedObjList = new List<ItemList>();
+                ConstructedList_SearchList = new List<ItemList>();
+                apiCall = new API_Call();
+                string resultInString = await apiCall.GetSingleRecord("HomePage", "GetSearchItems", "Searched_Input=" + Uri.EscapeDataString(Searched_Input) + "");
+                // An answer overtaken by a later keystroke's search is dropped.
+                if (search != searchNumber)
+                    return;
+                myDeserializedObjList = (List<ItemList>)Newtonsoft.Json.JsonConvert.DeserializeObject(resultInString, typeof(List<ItemList>));
+
+                ImageSource ImageItem = null;
+                foreach (ItemList cat in myDeserializedObjList)
                 {
-                    SID = cat.SID,
-                    DSID = cat.DSID,
-                    MSID = cat.MSID,
-                    StockCode = cat.StockCode,
-                    Src_Image = ImageItem,
-                    Name = cat.Name,
-                    Price = cat.Price,
-                    AddToCart = isShowButton,
-                    Image = cat.Image,
-                    TypeName = cat.TypeName,
-                    TypeNameValue = cat.TypeNameValue,
-                    SubTypeName = cat.SubTypeName,
-                    SubTypeNameValue = cat.SubTypeNameValue,
-                    TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
-                    SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
-                });
+                    bool isShowButton = true;
+                    // The cart lookup runs once per result. A row found for the MSID hides the
+                    // add-to-cart button for that item.
+                    ISQLite isqliteObj = DependencyService.Get<ISQLite>();
+                    var row = isqliteObj.GetCartInfo(cat.MSID);
+                    if (row != null)
+                        isShowButton = false;
+                    else
+                        isShowButton = true;
+                    ImageItem = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(cat.Image)));
+                    // The title strings are built as "name : value". For example, TypeName "Size" and
+                    // TypeNameValue "M" give "Size : M".
+                    ConstructedList_SearchList.Add(new ItemList
+                    {
+                        SID = cat.SID,
+                        DSID = cat.DSID,
+                        MSID = cat.MSID,
+                        BCateID = cat.BCateID,
+                        SCateID = cat.SCateID,
+                        StockCode = cat.StockCode,
+                        Src_Image = ImageItem,
+                        Name = cat.Name,
+                        Price = cat.Price,
+                        AddToCart = isShowButton,
+                        Image = cat.Image,
+                        TypeName = cat.TypeName,
+                        TypeNameValue = cat.TypeNameValue,
+                        SubTypeName = cat.SubTypeName,
+                        SubTypeNameValue = cat.SubTypeNameValue,
+                        TypeNameTitle = cat.TypeName + " : " + cat.TypeNameValue,
+                        SubTypeNameTitle = cat.SubTypeName + " : " + cat.SubTypeNameValue
+                    });
+                }
+                // Replaces the whole source with the results of the latest keystroke.
+                ColView1.ItemsSource = ConstructedList_SearchList;
             }
-            // Replaces the whole source, so results from an earlier keystroke are dropped once
-            // this call completes.
-            ColView1.ItemsSource = ConstructedList_SearchList;
+            catch (Exception)
+            {
+            }
         }
         protected override void OnAppearing()
         {
@@ -471,7 +484,7 @@ namespace FashionApp.Views
             // changed on the UI thread, hence the marshal.
             Device.BeginInvokeOnMainThread(() =>
             {
-                // This is the index of the last banner. When Banners is null, 4 is used, so the
+                // This is the index of the last banner. Until the banners load, 4 is used, so the
                 // carousel moves 0,1,2,3,4 and then wraps back to 0.
                 var total_Length = Banners == null ? 4 : Banners.Count - 1;
                 // Equality rather than greater-or-equal. The wrap happens only when the position
@@ -583,11 +596,10 @@ namespace FashionApp.Views
             var _ItemInfo = (ItemList)((Button)sender).BindingContext;
             long _MSID = _ItemInfo.MSID;
             ((Button)sender).IsVisible = false;
-            // The flag is updated on the list entry as well as on the button, so the item's state
-            // matches the cart. First() throws if no entry has this MSID; the button's item came
-            // from this same list.
-            ConstructedList_SearchList.Where(x => x.MSID == _MSID).First().AddToCart = false;
-            var cartInfo = ConstructedList_SearchList.Where(x => x.MSID == _MSID).First();
+            // The flag is updated on the row's own item as well as on the button, so the item's
+            // state matches the cart.
+            _ItemInfo.AddToCart = false;
+            var cartInfo = _ItemInfo;
 
             #region UpdateDataInfo_InCartTable
 

@@ -117,6 +117,11 @@ namespace FashionApp.Tests
             Assert.Equal("ItemDescription_Popup (popup)", s.Page);
             s.Tap("[image CloseButton.png]");
             Assert.Equal("ItemDescription", s.Page);
+            s.Type("Search1", "pen");
+            s.Tap("Gel Pen Set");
+            s.Do("back");
+            s.Type("Search1", "");
+            Assert.Equal(3, Count(s, "[image picture]"));
             s.Tap("[image arrow_left.png]");
             Assert.Equal("ShopPage", s.Page);
         }

@@ -44,6 +44,46 @@ namespace FashionApp.Tests
             Assert.True(Process.GetCurrentProcess().TotalProcessorTime - cpu < TimeSpan.FromSeconds(1), "a thread spins");
         }
 
+        [Theory]
+        [InlineData("ShopPage", "Search Obredor.com")]
+        [InlineData("ItemListPage", "Search1")]
+        [InlineData("ItemDescription", "Search1")]
+        [InlineData("CartPage", "Search Obredor.com")]
+        public void Search_WithTheServerDown_KeepsTheShownResults_WhoseAddToCartStillWorks(string page, string box)
+        {
+            var s = Session.Start(Demo);
+            if (page == "ItemListPage")
+                s.Tap("Shirts");
+            if (page == "ItemDescription")
+            {
+                s.Type("Search Obredor.com", "pen");
+                s.Tap("Gel Pen Set");
+            }
+            if (page == "CartPage")
+                s.Do("tab Cart");
+            Assert.Equal(page, s.Page);
+            s.Type(box, "shirt");
+            s.Server.Stop();
+            s.Type(box, "shirts");
+            s.Tap("[Add to Cart]");
+            Assert.Equal(111, Assert.Single(Session.Store.GetCartInfoList()).MSID);
+        }
+
+        [Fact]
+        public void ItemDetails_WithNoRowsOrAnEmptyReply_OpenEmpty_AndDoNotFreeze()
+        {
+            var s = Session.Start(Demo);
+            s.Tap("Shirts");
+            s.ServerAnswers("[]");
+            s.Tap("Oxford Shirt");
+            Assert.Equal("ItemDescription", s.Page);
+            s.Do("back");
+            s.ServerAnswers("");
+            s.Tap("Oxford Shirt");
+            Assert.Equal("ItemDescription", s.Page);
+            Assert.False(s.Shows("Oxford Shirt"));
+        }
+
         [Fact]
         public void LogIn_EmptyFields_WrongPassword_UnknownCode_EachWarn()
         {
