@@ -18,6 +18,7 @@ namespace FashionApp
 
         Global_Functions G_Functions = new Global_Functions();
         LoginInfo loginInfo;
+        int polling;
 
         public App()
         {
@@ -80,6 +81,9 @@ namespace FashionApp
             {
                 Device.StartTimer(TimeSpan.FromSeconds(10), () =>
                 {
+                    // A poll still waiting for the server keeps the next tick from starting another.
+                    if (System.Threading.Interlocked.Exchange(ref polling, 1) == 1)
+                        return true;
                     Task.Run(async () =>
                     {
                         List<NotificationTable> Notification_Datatable = new List<NotificationTable>();
@@ -99,7 +103,7 @@ namespace FashionApp
                         _NotificationList = DependencyService.Get<ISQLite>().GetAllNotifications();
 
                         SendNotifications();
-                    });
+                    }).ContinueWith(poll => polling = 0);
 
                     return true;
                 });
