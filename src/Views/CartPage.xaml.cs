@@ -234,7 +234,6 @@ namespace FashionApp.Views
         private void btSearchList_Clicked(object sender, EventArgs e)
         {
             var _Item = (ItemList)((Button)sender).BindingContext;
-            long _MSID = _Item.MSID;
             ((Button)sender).IsVisible = false;
             // The flag is cleared on the row's own item as well as hiding the button, so the row
             // keeps showing as already added if the view re-binds.

@@ -745,7 +745,6 @@ namespace FashionApp.Views
         {
             var btn = (Button)sender;
             ItemList obj = (ItemList)btn.BindingContext;
-            long _MSID = obj.MSID;
             // The button is hidden and the entry is flagged together, so a rebind of the list does
             // not offer the same item again.
             btn.IsVisible = false;

@@ -223,7 +223,6 @@ namespace FashionApp.Views
         {
 
             var lvItem = ((Button)sender).BindingContext as ItemList;
-            var _MSID = lvItem.MSID;
             // The button is hidden at once, while the AddToCart flag is set on the backing item so
             // the button stays hidden if the cell is rebuilt.
             Button bt = (Button)sender;
@@ -241,7 +240,6 @@ namespace FashionApp.Views
         void btAddToCart_From_List(object sender, System.EventArgs e)
         {
             var lvItem = ((Button)sender).BindingContext as ItemList;
-            var _MSID = lvItem.MSID;
             Button bt = (Button)sender;
             bt.IsVisible = false;
 

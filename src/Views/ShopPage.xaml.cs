@@ -594,7 +594,6 @@ namespace FashionApp.Views
         private void btSearchList_Clicked(object sender, EventArgs e)
         {
             var _ItemInfo = (ItemList)((Button)sender).BindingContext;
-            long _MSID = _ItemInfo.MSID;
             ((Button)sender).IsVisible = false;
             // The flag is updated on the row's own item as well as on the button, so the item's
             // state matches the cart.
