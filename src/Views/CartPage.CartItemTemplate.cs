@@ -3,7 +3,7 @@ namespace FashionApp.Views {
     using Xamarin.Forms.Internals;
 
     public partial class CartPage : ContentPage {
-        private sealed partial class v {
+        private sealed partial class CartItemTemplateLoader {
             /// <summary>
             /// Builds one cart row and returns its root Frame. Each call creates a fresh set of
             /// views with their own name scope, so rows never share controls; bindings resolve

@@ -260,7 +260,7 @@ namespace FashionApp.Views
             Content = templatedContent;
         }
 
-        private object LoadCartItemTemplate() => new v { root = this }.LoadDataTemplate();
+        private object LoadCartItemTemplate() => new CartItemTemplateLoader { root = this }.LoadDataTemplate();
 
         /// <summary>A search result card: picture, code, name, price, type lines and "Add to Cart".</summary>
         private object LoadSearchItemTemplate()
@@ -317,7 +317,7 @@ namespace FashionApp.Views
             return new Frame { BorderColor = Color.LightGray, HasShadow = true, Content = card };
         }
 
-        private sealed partial class v
+        private sealed partial class CartItemTemplateLoader
         {
             internal CartPage root;
         }

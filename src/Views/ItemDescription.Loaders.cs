@@ -4,7 +4,7 @@ using Xamarin.Forms;
 namespace FashionApp.Views
 {
     /// <summary>
-    /// The elements InitializeComponent (ItemDescription.3) builds, and the template loaders it
+    /// The elements InitializeComponent (ItemDescription.InitializeComponent.cs) builds, and the template loaders it
     /// hands to the carousel and lists; each loader builds its card with the page's own builder.
     /// </summary>
     public partial class ItemDescription : ContentPage

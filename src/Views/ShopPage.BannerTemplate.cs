@@ -8,7 +8,7 @@ namespace FashionApp.Views
 {
     public partial class ShopPage : ContentPage
     {
-        private sealed partial class cu
+        private sealed partial class BannerItemTemplateLoader
         {
             internal object LoadDataTemplate()
             {
@@ -81,7 +81,7 @@ namespace FashionApp.Views
                 throw new KeyNotFoundException($"StaticResource not found for key {key}");
             }
         }
-        private sealed partial class cv
+        private sealed partial class CategoryCardTemplateLoader
         {
             internal object[] parentValues;
             internal ShopPage root;

@@ -5,7 +5,7 @@ using Xamarin.Forms.Xaml;
 namespace FashionApp.Views {
     public partial class ShopPage : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class cv {
+        private sealed partial class CategoryCardTemplateLoader {
             
             /// <summary>
             /// Builds one fresh card per call and returns its outer Frame. The binding paths below
@@ -85,7 +85,7 @@ namespace FashionApp.Views {
             }
         }
         
-        private sealed class cw {
+        private sealed class PlainCategoryCardTemplateLoader {
             
             internal object[] parentValues;
             
@@ -94,11 +94,11 @@ namespace FashionApp.Views {
             /// </summary>
             internal ShopPage root;
             
-            public cw() {
+            public PlainCategoryCardTemplateLoader() {
             }
             
             /// <summary>
-            /// Builds the same card as cv.LoadDataTemplate, except that cardFrame is not registered
+            /// Builds the same card as CategoryCardTemplateLoader.LoadDataTemplate, except that cardFrame is not registered
             /// under a name and gets no StyleId here.
             /// </summary>
             internal object LoadDataTemplate() {

@@ -19,7 +19,7 @@ namespace FashionApp.Views
         private StackLayout Category1_List, Category2_List, Category3_List, Category4_List,
             Category6_List, Category7_List, Category8_List, Category9_List;
 
-        private sealed partial class cu
+        private sealed partial class BannerItemTemplateLoader
         {
             internal object[] parentValues;
         }
@@ -79,7 +79,7 @@ namespace FashionApp.Views
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 AnimateTransition = true
             };
-            var bannerLoader = new cu();
+            var bannerLoader = new BannerItemTemplateLoader();
             var bannerTemplate = new DataTemplate(bannerLoader.LoadDataTemplate);
             bannerLoader.parentValues = new object[] { bannerTemplate, cvBanners, GridControl, contentView, this };
             cvBanners.ItemTemplate = bannerTemplate;
@@ -88,10 +88,10 @@ namespace FashionApp.Views
 
             // Category rows
             var rowsStack = new StackLayout { Spacing = 10 };
-            var cardLoader = new cv { root = this };
+            var cardLoader = new CategoryCardTemplateLoader { root = this };
             var cardTemplate = new DataTemplate(cardLoader.LoadDataTemplate);
             cardLoader.parentValues = new object[] { cardTemplate, rowsStack, GridControl, contentView, this };
-            var plainCardLoader = new cw { root = this };
+            var plainCardLoader = new PlainCategoryCardTemplateLoader { root = this };
             var plainCardTemplate = new DataTemplate(plainCardLoader.LoadDataTemplate);
             plainCardLoader.parentValues = new object[] { plainCardTemplate, rowsStack, GridControl, contentView, this };
             StackLayout CategoryRow(DataTemplate template, out Label heading, out StackLayout list)
