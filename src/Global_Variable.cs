@@ -1,10 +1,8 @@
 using FashionApp.Views;
-using Xamarin.Forms.Xaml;
 using FashionApp.Transaction;
 
 namespace FashionApp
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public static class Global_Variable
     {
         public static long MSID_ItemDescription = 0;

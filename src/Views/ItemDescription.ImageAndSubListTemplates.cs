@@ -5,7 +5,6 @@ namespace FashionApp.Views
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
-    [XamlFilePath("Views\\ItemDescription.xaml")]
     public partial class ItemDescription : ContentPage
     {
         #region Methods
