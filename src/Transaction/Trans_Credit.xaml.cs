@@ -60,7 +60,7 @@ namespace FashionApp.Transaction
         {
             // A zero balance counts as not loaded, so the balance is fetched again. The label then
             // shows whatever the shared value holds after that call.
-            if (Global_Variable.AccountBalance == (decimal)0)
+            if (Global_Variable.AccountBalance == 0)
             {
                 Global_Functions globalfun = new Global_Functions();
                 globalfun.GetAccountBalance();
@@ -89,7 +89,7 @@ namespace FashionApp.Transaction
             imgWirelessImage.IsVisible = false;
             // The balance is fetched only while the shared value is zero. Otherwise the value
             // already held is shown and compared against.
-            if (Global_Variable.AccountBalance == (decimal)0)
+            if (Global_Variable.AccountBalance == 0)
             {
                 Global_Functions globalfun = new Global_Functions();
                 globalfun.GetAccountBalance();
